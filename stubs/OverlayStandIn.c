@@ -128,18 +128,21 @@ int MBScreenOverlay_Polyline(const OverlayPoint *Points, int NumPoint, int Color
     return Finish(AddElement());
 }
 
-int MBScreenOverlay_Rectangle(OverlayRect Rect, int Color)
+static int AddBoxedShape(const char *Name, OverlayRect Rect, int Color)
 {
-    Begin("Rectangle");
+    Begin(Name);
     Append(" %d %d %d %d %08x", Rect.left, Rect.top, Rect.right, Rect.bottom, (unsigned)Color);
     return Finish(AddElement());
 }
 
+int MBScreenOverlay_Rectangle(OverlayRect Rect, int Color)
+{
+    return AddBoxedShape("Rectangle", Rect, Color);
+}
+
 int MBScreenOverlay_Ellipse(OverlayRect Rect, int Color)
 {
-    Begin("Ellipse");
-    Append(" %d %d %d %d %08x", Rect.left, Rect.top, Rect.right, Rect.bottom, (unsigned)Color);
-    return Finish(AddElement());
+    return AddBoxedShape("Ellipse", Rect, Color);
 }
 
 int MBScreenOverlay_Text(OverlayPoint Position, const char *Text, const char *FontName, int Size, int Bold, int Italic, int Color)
