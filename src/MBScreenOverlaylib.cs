@@ -29,9 +29,9 @@ namespace MBScreenOverlaySDK
     {
         DELETE = 0x0001,
         /// <summary>
-        /// Members after DELETE count up from 1, and the wrapper methods below pass these numbers
-        /// as literals (SHOW 2, LINEWIDTH 3, ISFILLED 4, SETAUTOHIDE 6, SETZORDER 7, SETMOUSECURSOR
-        /// 8), so renumbering here does not change what they send.
+        /// Members after DELETE count up from 1 (SHOW 2, LINEWIDTH 3, ISFILLED 4, SETCOLOR 5,
+        /// SETAUTOHIDE 6, SETZORDER 7, SETMOUSECURSOR 8); the wrapper methods below send these
+        /// values, so renumbering here changes what they send.
         /// </summary>
         SHOW,
         LINEWIDTH,
@@ -133,9 +133,9 @@ namespace MBScreenOverlaySDK
 
         public int DeleteItem(int ID)
         {
-          // 1 is OVERLAYELEMENT_OPERATION.DELETE; the last three values are unused for this
+          // The last three values are unused for this
           // operation and sent as 0.
-          return MBScreenOverlaySDK_LIB.MBScreenOverlay_Operation (1, ID, 0, 0, 0);
+          return MBScreenOverlaySDK_LIB.MBScreenOverlay_Operation ((int)OVERLAYELEMENT_OPERATION.DELETE, ID, 0, 0, 0);
         }
 
         public int VisibleItem(int ID, bool Visible)
@@ -145,7 +145,7 @@ namespace MBScreenOverlaySDK
           if(Visible == true ) VisibleInt = 1 ;
           else VisibleInt = 0;
 
-          return MBScreenOverlaySDK_LIB.MBScreenOverlay_Operation (2, ID, VisibleInt, 0, 0);
+          return MBScreenOverlaySDK_LIB.MBScreenOverlay_Operation ((int)OVERLAYELEMENT_OPERATION.SHOW, ID, VisibleInt, 0, 0);
         }
 
         public int AutoHideItem(int ID, bool AutoHide)
@@ -154,23 +154,23 @@ namespace MBScreenOverlaySDK
           if(AutoHide == true ) AutoHideInt = 1 ;
           else AutoHideInt = 0;
 
-          return MBScreenOverlaySDK_LIB.MBScreenOverlay_Operation (6, ID, AutoHideInt, 0, 0);
+          return MBScreenOverlaySDK_LIB.MBScreenOverlay_Operation ((int)OVERLAYELEMENT_OPERATION.SETAUTOHIDE, ID, AutoHideInt, 0, 0);
         }
 
         public int ChangeZOrder(int ID, int Position)
         {
-          // 7 is SETZORDER; Position goes through unchanged as the first value.
-          return MBScreenOverlaySDK_LIB.MBScreenOverlay_Operation (7, ID, Position, 0, 0);
+          // Position goes through unchanged as the first value.
+          return MBScreenOverlaySDK_LIB.MBScreenOverlay_Operation ((int)OVERLAYELEMENT_OPERATION.SETZORDER, ID, Position, 0, 0);
         }
 
         public int SetMouseCursor(int ID, int MouseCursorID)
         {
-          return MBScreenOverlaySDK_LIB.MBScreenOverlay_Operation (8, ID, MouseCursorID, 0, 0);
+          return MBScreenOverlaySDK_LIB.MBScreenOverlay_Operation ((int)OVERLAYELEMENT_OPERATION.SETMOUSECURSOR, ID, MouseCursorID, 0, 0);
         }
 
         public int LineWidth(int ID, int Width)
         {
-          return MBScreenOverlaySDK_LIB.MBScreenOverlay_Operation (3, ID, Width, 0, 0);
+          return MBScreenOverlaySDK_LIB.MBScreenOverlay_Operation ((int)OVERLAYELEMENT_OPERATION.LINEWIDTH, ID, Width, 0, 0);
         }
 
         public int IsFilled(int ID, bool Filled)
@@ -179,7 +179,7 @@ namespace MBScreenOverlaySDK
           if(Filled == true ) FilledInt = 1 ;
           else FilledInt = 0;
 
-          return MBScreenOverlaySDK_LIB.MBScreenOverlay_Operation (4, ID, FilledInt, 0, 0);
+          return MBScreenOverlaySDK_LIB.MBScreenOverlay_Operation ((int)OVERLAYELEMENT_OPERATION.ISFILLED, ID, FilledInt, 0, 0);
         }
 
 
