@@ -5,8 +5,8 @@ namespace MBScreenOverlayExample
     using MBScreenOverlaySDK;
 
     /// <summary>
-    /// Does each job of the overlay once through CMBScreenOverlaySDK and prints what each call
-    /// returns. Arguments: a bitmap file and a script file.
+    /// Calls each method of CMBScreenOverlaySDK once and prints what each call returns.
+    /// Arguments: a bitmap file and a script file.
     /// </summary>
     class Program
     {

@@ -8,7 +8,7 @@ namespace MBScreenOverlaySDK.Tests
     using Xunit;
 
     /// <summary>
-    /// One test for each job of CMBScreenOverlaySDK, read back from the stand-in for the native
+    /// Tests of what CMBScreenOverlaySDK sends, read back from the stand-in for the native
     /// overlay library. The stand-in is one shared state, so all tests stay in this one class,
     /// whose tests xunit runs one after another.
     /// </summary>
