@@ -17,7 +17,6 @@ typedef struct { int left, top, right, bottom; } OverlayRect;
 static unsigned char *Present;  /* Present[id] is 1 while the element with that id is on the overlay */
 static int Capacity;
 static int NextId = 1;
-static int CallBackWindowHandle;
 static char LastCall[4096];
 static size_t LastCallLength;
 
@@ -81,9 +80,8 @@ int MBScreenOverlay_Clear(void)
 
 int MBScreenOverlay_SetCallBackWindowHandle(int Handle)
 {
-    CallBackWindowHandle = Handle;
     Begin("SetCallBackWindowHandle");
-    Append(" %d", CallBackWindowHandle);
+    Append(" %d", Handle);
     return Finish(0);
 }
 
